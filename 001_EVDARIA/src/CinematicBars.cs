@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CinematicBars : MonoBehaviour {
+	public bool cinematicOn = false;
+}

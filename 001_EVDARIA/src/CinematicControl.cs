@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CinematicControl : MonoBehaviour {
+	public static int state = 0;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class FadeScreen : MonoBehaviour {
+	public static bool fadeIn = false;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Speaker : MonoBehaviour {
+	public string text = string.Empty;
+}

@@ -32,7 +32,7 @@ public static class Program {
 			play(1, i == 2 ? "the enemy struck" : "");
 		}
 		Collider fire = level.put("Fire", level.enemy.transform.position);
-		play(1, "fire on the enemy and the player");
+		play(1, "fire on the enemy's square");
 		UnityEngine.Object.Destroy(fire.gameObject);
 		play(1, "fire out");
 		play(1, "");

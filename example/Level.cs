@@ -25,7 +25,6 @@ public class Level {
 	public PurchaseWorldDialogue purchaseWorld;
 	public ShopControl shop;
 	public PlayMusic music;
-	public Transform kegPrefab;
 
 	GameObject assets;
 	List<Collider> colliders = new List<Collider>();
@@ -74,7 +73,7 @@ public class Level {
 		Settings.cameraAnimations = new TextAsset[25];
 		Settings.cameraAnimations[0] = recording(8);
 		Settings.cameraAnimations[24] = recording(10);
-		kegPrefab = make("Keg", assets.transform, typeof(ExplosionFire)).transform;
+		Transform kegPrefab = make("Keg", assets.transform, typeof(ExplosionFire)).transform;
 		kegPrefab.tag = "Keg";
 
 		// Cameras: the cinematic one waits, inactive, for the boss door.

@@ -104,6 +104,18 @@ public class BossTests {
 	}
 
 	[Fact]
+	public void aRecordingWaitsForPlayWhenNotPlayedOnStart() {
+		Level level = new Level();
+		level.cinematicCamera.gameObject.SetActive(true);
+		level.play(1);
+		Transform root = level.cinematicCamera.transform.parent.parent;
+		Assert.Equal(Vector3.zero, root.position);
+		level.cinematicCamera.play(0);
+		level.play(3);
+		near(3, root.position.x);
+	}
+
+	[Fact]
 	public void anAnimatorGetsSpeedWhileWalkingDyingAndIdleFight() {
 		Level level = new Level();
 		Settings.enemyCharacters = Settings.characters;
@@ -144,6 +156,7 @@ public class BossTests {
 		level.play(1.5f);
 		Assert.Equal(7, level.enemy.state);
 		Assert.Equal("idle", clips.playing);
+		Assert.False(clips.IsPlaying("attack"), "the combat loop stops with the idle cross-fade");
 
 		level.enemy.GetComponent<AnimationControl>().PlayAnim("die", 1);
 		Assert.Equal("die", clips.playing);

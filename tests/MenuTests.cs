@@ -115,6 +115,18 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void musicKeepsTheSavedVolumeAndPlaysBesideAnAudioSourceAlreadyThere() {
+		Level level = new Level();
+		level.music.gameObject.AddComponent<AudioSource>();
+		PlayerPrefs.SetFloat("MusicMuted", 0.2f);
+		level.play(0.1f);
+		AudioSource music = PlayerTests.musicSource(level);
+		Assert.Same(Settings.music[0], music.clip);
+		Assert.Equal(1, music.plays);
+		Assert.Equal(0.2f, music.volume);
+	}
+
+	[Fact]
 	public void thePurchaseWorldDialogueClosesOpensTheShopOrLeaves() {
 		Level level = new Level();
 		level.purchaseWorld.gameObject.SetActive(true);

@@ -190,8 +190,9 @@ public class AnimationControl : MonoBehaviour
         if (!animatorComponent)
         {
             // This runs every frame. Cross-fading to a clip that is already playing keeps it
-            // playing, so only a change of animation_name starts a 0.1 s blend.
-            animation.CrossFade(animation_name,0.1f);
+            // playing, so only a change of animation_name starts a 0.1 s blend. StopAll also fades
+            // out the layer-1 loops, which would otherwise keep overriding idle and walk.
+            animation.CrossFade(animation_name,0.1f,PlayMode.StopAll);
         }
     }
 

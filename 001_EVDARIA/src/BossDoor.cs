@@ -52,7 +52,7 @@ public class BossDoor : MonoBehaviour
 	{
 
 	    // playerOne is looked up every frame until it is found, since it may not exist at Start.
-	    if (!pc)
+	    if (!pc && Settings.playerOne)
 	    {
 	        pc = Settings.playerOne.GetComponent<PlayerController>();
 	    }

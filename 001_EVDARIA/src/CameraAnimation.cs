@@ -73,8 +73,9 @@ public class CameraAnimation : MonoBehaviour {
 	void Update()
 	{
 
-        // frame is -1 while stopped, and nothing is interpolated then.
-        if (frame != -1)
+        // frame is -1 while stopped and the recording is empty before the first play, and nothing
+        // is interpolated then.
+        if (frame != -1 && recording.Count > 0)
         {
 			playback();
         }

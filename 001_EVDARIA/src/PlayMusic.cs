@@ -18,14 +18,17 @@ public class PlayMusic : MonoBehaviour {
 
 		if(!audioSource){
 			audioSource = gameObject.AddComponent<AudioSource>();
-			music = gameObject.AddComponent<AudioSource>();
 		}
+		music = gameObject.AddComponent<AudioSource>();
 
 		music.clip = Settings.music[song];
 		music.Play();
 		music.loop = true;
+		previousSong = song;
 
-		PlayerPrefs.SetFloat("MusicMuted", 0.5f);
+		if(!PlayerPrefs.HasKey("MusicMuted")){
+			PlayerPrefs.SetFloat("MusicMuted", 0.5f);
+		}
 	}
 
 	void Update(){

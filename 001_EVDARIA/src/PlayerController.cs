@@ -395,9 +395,11 @@ public class PlayerController : MonoBehaviour {
 
 	void checkEnemiesAlive(){
 		// Runs every frame before the state machine, so with no enemies left the state is forced
-		// to 5 each frame.
+		// to 5 each frame until the win menu shows in state 6.
 		if(Settings.enemies == 0){
-			state = 5;
+			if(state != 6){
+				state = 5;
+			}
 		}else if(TimeLimit.delta >= TimeLimit.timeLimit){
 			Settings.initializedMap.controller.gameObject.SetActive(false);
 			Settings.initializedMap.uiController.gameObject.SetActive(false);

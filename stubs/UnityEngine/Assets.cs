@@ -82,10 +82,13 @@ namespace UnityEngine {
 
 	public enum WrapMode { Default, Once, Loop }
 
+	public enum PlayMode { StopSameLayer, StopAll }
+
 	public class AnimationState {
 		public int layer;
 		public float speed = 1;
 		public WrapMode wrapMode;
+		internal bool running;
 	}
 
 	public class Animation : Behaviour {
@@ -102,8 +105,21 @@ namespace UnityEngine {
 			}
 		}
 
-		public void Play(string name) { playing = name; }
-		public void CrossFade(string name, float fadeLength) { playing = name; }
+		public void Play(string name) { CrossFade(name, 0); }
+
+		// No fading: the clips that the mode stops (those on the clip's layer, or all) stop at once.
+		public void CrossFade(string name, float fadeLength, PlayMode mode = PlayMode.StopSameLayer) {
+			AnimationState clip = this[name];
+			foreach (AnimationState state in states.Values) {
+				if (mode == PlayMode.StopAll || state.layer == clip.layer) {
+					state.running = false;
+				}
+			}
+			clip.running = true;
+			playing = name;
+		}
+
+		public bool IsPlaying(string name) { return states.ContainsKey(name) && states[name].running; }
 
 		internal override void cloned() {
 			states = new Dictionary<string, AnimationState>();

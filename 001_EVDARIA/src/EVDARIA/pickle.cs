@@ -20,7 +20,7 @@ namespace EVDARIA {
 		}	
 		public static Hashtable load(string path) 
 		{
-			FileStream fs = File.OpenRead(path);
+			using FileStream fs = File.OpenRead(path);
 			StreamReader SR = new StreamReader(fs);
 			BinaryFormatter b = new BinaryFormatter();
 			Hashtable valueobject = (Hashtable)b.Deserialize(SR.BaseStream);

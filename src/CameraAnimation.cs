@@ -54,7 +54,7 @@ public class CameraAnimation : MonoBehaviour {
 	}
 
 	float overallRecordTime;
-	float deltaTime;
+	float startTime;
 	Quaternion targetRot1;
 	Quaternion targetRot2;
 	Vector3 targetPosition;
@@ -67,7 +67,7 @@ public class CameraAnimation : MonoBehaviour {
 	float previousTime;
 	public bool loop = true;
 
-	float f;
+	float blend;
 	
 	// Update is called once per frame
 	void Update()
@@ -95,7 +95,7 @@ public class CameraAnimation : MonoBehaviour {
     {
         cameraAnimationID = ID;
         TextAsset cameraAnimationAsset = Settings.cameraAnimations[cameraAnimationID];
-        deltaTime = Time.time;
+        startTime = Time.time;
         // The asset bytes are converted to base64 and handed to pickle.loads, and the record list
         // is read from the "Data" entry.
         recording = (ArrayList)pickle.loads(System.Convert.ToBase64String(cameraAnimationAsset.bytes))["Data"];
@@ -117,17 +117,17 @@ public class CameraAnimation : MonoBehaviour {
 
 		// Moves to the next record once elapsed time passes the current record's time. Frame 0
 		// loads immediately.
-		if (Time.time - deltaTime >= overallOffset || frame == 0)
+		if (Time.time - startTime >= overallOffset || frame == 0)
 		{
             if (frame == 0)
             {
-                ArrayList lastQuat1 = (ArrayList)((ArrayList) recording[frame])[0];
-                ArrayList lastQuat2 = (ArrayList)((ArrayList) recording[frame])[1];
-                ArrayList lastPos = (ArrayList)((ArrayList)recording[frame])[2];
+                ArrayList firstQuat1 = (ArrayList)((ArrayList) recording[frame])[0];
+                ArrayList firstQuat2 = (ArrayList)((ArrayList) recording[frame])[1];
+                ArrayList firstPos = (ArrayList)((ArrayList)recording[frame])[2];
 
-				targetRot1 = new Quaternion((float) lastQuat1[0],(float) lastQuat1[1],(float) lastQuat1[2],(float) lastQuat1[3]);
-				targetRot2 = new Quaternion((float) lastQuat2[0],(float) lastQuat2[1],(float) lastQuat2[2],(float) lastQuat2[3]);
-				targetPosition = new Vector3((float) lastPos[0],(float) lastPos[1],(float) lastPos[2]);
+				targetRot1 = new Quaternion((float) firstQuat1[0],(float) firstQuat1[1],(float) firstQuat1[2],(float) firstQuat1[3]);
+				targetRot2 = new Quaternion((float) firstQuat2[0],(float) firstQuat2[1],(float) firstQuat2[2],(float) firstQuat2[3]);
+				targetPosition = new Vector3((float) firstPos[0],(float) firstPos[1],(float) firstPos[2]);
 
 				overallOffset = (float) ((ArrayList)recording[frame])[3] / playback_speed;
 
@@ -173,13 +173,13 @@ public class CameraAnimation : MonoBehaviour {
             }
 		}
 
-		// With previousTime 1, overallOffset 3 and 2 s elapsed, f is 0.5. Lerp clamps f to the
-		// range 0 to 1.
-		f = (Time.time-deltaTime-previousTime) / (overallOffset-previousTime);
+		// With previousTime 1, overallOffset 3 and 2 s elapsed, blend is 0.5. Lerp clamps blend to
+		// the range 0 to 1.
+		blend = (Time.time-startTime-previousTime) / (overallOffset-previousTime);
 
-		transform.parent.parent.rotation = Quaternion.Lerp(previousTargetRot1,targetRot1,f);
-		transform.parent.rotation = Quaternion.Lerp(previousTargetRot2,targetRot2,f);
-		transform.parent.parent.position = Vector3.Lerp(previousTargetPosition,targetPosition,f);
+		transform.parent.parent.rotation = Quaternion.Lerp(previousTargetRot1,targetRot1,blend);
+		transform.parent.rotation = Quaternion.Lerp(previousTargetRot2,targetRot2,blend);
+		transform.parent.parent.position = Vector3.Lerp(previousTargetPosition,targetPosition,blend);
 	}
 
     public void stop()

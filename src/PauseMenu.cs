@@ -99,13 +99,13 @@ public class PauseMenu : MonoBehaviour {
 		foreach (Transform tr in transform) {
 			tr.gameObject.SetActive(false);
 		}
-		Transform x = Settings.spawn(Settings.messageBox);
-		x.SetParent (transform.parent);
-		x.localPosition = Vector3.zero;
-		x.localRotation = Quaternion.Euler (Vector3.zero);
-		x.localScale = new Vector3 (1, 1, 1);
+		Transform box = Settings.spawn(Settings.messageBox);
+		box.SetParent (transform.parent);
+		box.localPosition = Vector3.zero;
+		box.localRotation = Quaternion.Euler (Vector3.zero);
+		box.localScale = new Vector3 (1, 1, 1);
 		// Zero sizeDelta makes the box exactly the size of its anchors under the new parent.
-		x.GetComponent<RectTransform> ().sizeDelta = new Vector2 (0, 0);
+		box.GetComponent<RectTransform> ().sizeDelta = new Vector2 (0, 0);
 	}
 	public void unpause() {
 		Settings.spawn(Settings.prefabSounds[0]);

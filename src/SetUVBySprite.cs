@@ -10,7 +10,7 @@ public class SetUVBySprite : MonoBehaviour {
 	public int y;
 	private Vector2 offset;
 	private Vector2 tiling;
-	private int i;
+	private int materialCount;
 
 	void Update () {
 		setUV ();
@@ -37,7 +37,7 @@ public class SetUVBySprite : MonoBehaviour {
 		if (material) {
 			material.mainTextureOffset = offset;
 			material.mainTextureScale = tiling;
-			i++;
+			materialCount++;
 		}
 	}
 }

@@ -38,8 +38,8 @@ namespace EVDARIA {
 		public static Hashtable loads(string data) 
 		{
 			BinaryFormatter b = new BinaryFormatter();
-			MemoryStream USR = new MemoryStream(Convert.FromBase64String(data)) ;
-			Hashtable valueobject = (Hashtable)b.Deserialize(USR);
+			MemoryStream stream = new MemoryStream(Convert.FromBase64String(data)) ;
+			Hashtable valueobject = (Hashtable)b.Deserialize(stream);
 			return valueobject;
 		}
 	}

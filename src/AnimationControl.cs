@@ -165,10 +165,6 @@ public class AnimationControl : MonoBehaviour
                     // gives 1.6.
                     animation[animation_name].speed = (pc.speed + pc.speedTokens * 0.2f);
                 }
-
-                animation[animation_name].wrapMode = WrapMode.Loop;
-
-
             }
             else if (state == 4)
             {

@@ -158,7 +158,6 @@ public class BossDoor : MonoBehaviour
                     Settings.gui.gameObject.SetActive(true);
                 state++;
                 Transform boss = Settings.initializedMap.bossDir.GetChild(0);
-                PlayerController bossPc = boss.GetComponent<PlayerController>();
                 boss.gameObject.SetActive(true);
                 boss.GetComponent<AnimationControl>().enabled = true;
                 Settings.playerOne.GetComponent<AnimationControl>().enabled = true;

@@ -102,7 +102,7 @@ public class CameraAnimation : MonoBehaviour {
         frame = 0;
         // total_time is the last record's time divided by playback_speed, so 12 at speed 2 gives 6
         // s.
-        total_time = (float)((ArrayList)recording[recording.Count - 1])[3] / (playback_speed);
+        total_time = (float)((ArrayList)recording[recording.Count - 1])[3] / playback_speed;
     }
 
     void playback()

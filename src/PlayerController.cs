@@ -187,11 +187,6 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void agroToPlayer(){
-		Vector2 playerGridSquare = Settings.snapToGrid(Settings.playerOne.position, Settings.gridSize) - Settings.gridOffset;
-		playerGridSquare = new Vector2(playerGridSquare.x, -playerGridSquare.y);
-		Vector2 currentTransformGridSquare = Settings.snapToGrid(transform.position, Settings.gridSize) - Settings.gridOffset;
-		currentTransformGridSquare = new Vector2(currentTransformGridSquare.x, -currentTransformGridSquare.y);
-
 		// Aggro uses straight-line world distance, not grid steps.
 		if(Vector3.Distance(Settings.playerOne.position, transform.position) <= agroDistance){
 			nearPlayer = true;
@@ -862,9 +857,6 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	Transform spawn(Transform prefab){
-		Transform clone;
-		clone = Instantiate(prefab) as Transform;
-		
-		return clone;
+		return Instantiate(prefab) as Transform;
 	}
 }

@@ -45,7 +45,6 @@ public static class Settings {
 
 	//---------Grid---------
 	public static float gridSize = 1;
-	public static Vector2 gridOffset = Vector2.zero;
 	// Keys of the blocked squares, as snapToGrid(...).ToString().
 	public static HashSet<string> blocks = new HashSet<string>();
 

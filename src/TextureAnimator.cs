@@ -9,7 +9,7 @@ public partial class TextureAnimator : MonoBehaviour {
     }
 
     public virtual void Update() {
-        this.delay += global::UnityEngine.Time.deltaTime;
+        this.delay += Time.deltaTime;
         // Timer restarts at zero rather than carrying over the excess, so at most one frame
         // advances per Update.
         if (!(this.delay < this.tickrate / this.speed)) {

@@ -14,16 +14,14 @@ namespace EVDARIA {
 		{
 			BinaryFormatter b = new BinaryFormatter();
 			FileStream fs = File.OpenWrite(path);
-			StreamWriter SW = new StreamWriter(fs);
-			b.Serialize(SW.BaseStream, ht);
+			b.Serialize(fs, ht);
 			fs.Close();
 		}	
 		public static Hashtable load(string path) 
 		{
 			using FileStream fs = File.OpenRead(path);
-			StreamReader SR = new StreamReader(fs);
 			BinaryFormatter b = new BinaryFormatter();
-			Hashtable valueobject = (Hashtable)b.Deserialize(SR.BaseStream);
+			Hashtable valueobject = (Hashtable)b.Deserialize(fs);
 			fs.Close();
 			return valueobject;
 		}

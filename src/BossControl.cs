@@ -13,9 +13,11 @@ public class BossControl : MonoBehaviour
 	    healthBar.parent.gameObject.SetActive(false);
 	}
 
-    private float maxHp = 10f;    private float currentHp;
+    private float maxHp = 10f;
+    private float currentHp;
     private Transform boss;
-    public Transform healthBar;    private Image healthMeter;
+    public Transform healthBar;
+    private Image healthMeter;
     public int state; //0 Deactivated, 1 has not initialized, 2 initializing, 3 has initialized
     private PlayerController pc;
     void Update()

@@ -33,10 +33,8 @@ public class ButtonJiggle : MonoBehaviour
 				jiggleDelta += Time.deltaTime;
 				if (jiggleDelta >= jiggleDelay)
 				{
-					{
-						jiggleDelta = 0;
-						state = 1;
-					}
+					jiggleDelta = 0;
+					state = 1;
 				}
 			}
 		}else if (state == 1) {

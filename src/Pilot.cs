@@ -50,14 +50,8 @@ public class Pilot : MonoBehaviour {
 
 		// leaveDelta grows only while both textToSpeech and the speaker's text are empty. Queued
 		// text with an idle speaker does nothing.
-		if(textToSpeech.Length > 0 && sp.text.Length == 0){
-		}
-		else{
-			if(sp.text.Length == 0){
-				if(sp.text.Length == 0){
-					leaveDelta += Time.deltaTime;
-				}
-			}
+		if(textToSpeech.Length == 0 && sp.text.Length == 0){
+			leaveDelta += Time.deltaTime;
 		}
 	}
 }

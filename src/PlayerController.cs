@@ -78,7 +78,6 @@ public class PlayerController : MonoBehaviour {
 	Vector3 desiredLookDirection = Vector3.zero;
 
 	public bool charge = false;
-	//---------Layer 1---------
 	//---------Start---------
 
 	UIController uic;
@@ -195,7 +194,6 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 
-	//---------Layer 3---------
 	//---------Update---------
 
 	void Update () {
@@ -303,7 +301,7 @@ public class PlayerController : MonoBehaviour {
 		}else if(state == 5){
 			delta += Time.deltaTime;
 			
-			if(delta >= 2){
+			if(delta >= delay){
 				delta = 0;
 				state = 6;
 				Settings.initializedMap.endMenu.gameObject.SetActive(true);
@@ -320,7 +318,7 @@ public class PlayerController : MonoBehaviour {
 		}else if(state == 7){
 			delta += Time.deltaTime;
 
-			if(delta >= 2){
+			if(delta >= delay){
 				delta = 0;
 				state = 0;
 			}
@@ -560,7 +558,6 @@ public class PlayerController : MonoBehaviour {
 			spawnItem(bombType, Settings.initializedMap.tempDir, transform, true);
 		}
 	}
-	//---------Layer 4---------
 	//---------Methods---------
 	//---------Retrieve New Position/Rotation---------
 
